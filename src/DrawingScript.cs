@@ -294,9 +294,9 @@ public class DrawingScript : MonoBehaviour {
             }
         }
 
-        // Erasing is blocked when the count is zero, but the count drops when erase mode starts,
-        // so the last eraser still works for that session.
-        if (erasermode && !UIBut && erasers > 0)
+        // The count drops when erase mode starts, so the last eraser still works for that session
+        // at zero; below zero erasing is blocked.
+        if (erasermode && !UIBut && erasers >= 0)
         {
             if (Input.touchCount == 1)
             {

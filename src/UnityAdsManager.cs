@@ -128,7 +128,7 @@ public class UnityAdsManager : MonoBehaviour {
                 // Only a fully watched ad starts the 90-second cooldown and publishes "AdShown".
                 // Skipped and failed ads change nothing.
                 timer = 90f;
-                MessageBroker.Default.Publish(Message.Create("AdShown"));
+                MessageBroker.Default.Publish(Message.Create("AdShown", null));
 
 
                 break;
