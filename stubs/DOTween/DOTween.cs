@@ -12,32 +12,29 @@ namespace DG.Tweening
         /// <summary>Fades an Image's or Text's alpha.</summary>
         public static void DOFade(this Graphic target, float endValue, float duration)
         {
-            if (target == null)
+            if (target != null)
             {
-                return;
+                Fade(target, target.color.a, endValue, duration, a => target.color = WithAlpha(target.color, a));
             }
-            float start = target.color.a;
-            Play(target, duration, t =>
-            {
-                Color color = target.color;
-                color.a = Mathf.Lerp(start, endValue, t);
-                target.color = color;
-            });
         }
 
         public static void DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            if (target == null)
+            if (target != null)
             {
-                return;
+                Fade(target, target.color.a, endValue, duration, a => target.color = WithAlpha(target.color, a));
             }
-            float start = target.color.a;
-            Play(target, duration, t =>
-            {
-                Color color = target.color;
-                color.a = Mathf.Lerp(start, endValue, t);
-                target.color = color;
-            });
+        }
+
+        static void Fade(UnityEngine.Object target, float start, float endValue, float duration, Action<float> apply)
+        {
+            Play(target, duration, t => apply(Mathf.Lerp(start, endValue, t)));
+        }
+
+        static Color WithAlpha(Color color, float alpha)
+        {
+            color.a = alpha;
+            return color;
         }
 
         public static void DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
