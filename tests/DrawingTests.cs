@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,5 +21,47 @@ public class DrawingTests : GameTest
         Assert.Equal(1, Time.timeScale);
         Assert.NotNull(GameObject.Find("Left"));
         Assert.Equal(player.GetComponent<DrawingScript>().ink / 100, GameObject.Find("Ink").GetComponent<Image>().fillAmount, 3);
+    }
+
+    [Fact]
+    public void EraseSpendsAnEraserATurnAndTakesTheTouchedLineWhileOneIsLeft()
+    {
+        GameObject player = LoadLevel();
+        Level.Press("Draw");
+        Level.Drag(new Vector3(-2, -1.95f, 0), new Vector3(-1.2f, -1.95f, 0));
+        Level.Drag(new Vector3(1.5f, -1.95f, 0), new Vector3(2.5f, -1.95f, 0));
+        Level.Press("Draw");
+        player.GetComponent<DrawingScript>().erasers = 1;
+        Level.Press("Erase");
+        Assert.Equal("0x", GameObject.Find("ErasersCount").GetComponent<Text>().text);
+        Level.Drag(new Vector3(-1.5f, -1.6f, 0), new Vector3(-1.5f, -1.6f, 0));
+        Assert.All(GameObject.FindGameObjectsWithTag("Dot"), d => Assert.True(d.transform.position.x > 1));
+        Assert.NotEmpty(Object.FindObjectsOfType<Sparks>());
+        Assert.NotNull(GameObject.Find("Eraser(Clone)"));
+        Level.Press("Erase");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Null(GameObject.Find("Eraser(Clone)"));
+        Level.Press("Erase");
+        Level.Drag(new Vector3(2, -1.6f, 0), new Vector3(2, -1.6f, 0));
+        Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Dot"));
+    }
+
+    [Fact]
+    public void LeavingAModeFixesLinesOnGroundAndLetsOthersFallWeighted()
+    {
+        LoadLevel();
+        Level.Press("Draw");
+        Level.Drag(new Vector3(-2, -1.95f, 0), new Vector3(-1.2f, -1.95f, 0));
+        Level.Drag(new Vector3(1.5f, 0, 0), new Vector3(2.5f, 0, 0));
+        GameObject[] lines = Object.FindObjectsOfType<LineScript>().Select(l => l.gameObject).OrderBy(l => l.transform.position.y).ToArray();
+        lines[0].AddComponent<HingeJoint2D>().connectedAnchor = lines[0].transform.position;
+        Level.Press("Draw");
+        Assert.Null(lines[0].GetComponent<HingeJoint2D>());
+        Assert.Null(lines[0].GetComponent<Rigidbody2D>());
+        Assert.Equal(lines[1].transform.GetComponentsInChildren<Dot>().Length * 0.05f, lines[1].GetComponent<Rigidbody2D>().mass, 4);
+        Vector3 fixedAt = lines[0].transform.position;
+        Level.Play(1);
+        Assert.Equal(fixedAt, lines[0].transform.position);
+        Assert.True(lines[1].transform.position.y < -1);
     }
 }

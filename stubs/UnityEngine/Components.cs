@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
 
         public static Camera main
         {
@@ -51,16 +50,10 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Collider collider;
     }
 
-    public class Collider : Component
+    public class BoxCollider : Component
     {
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
@@ -75,7 +68,7 @@ namespace UnityEngine
             float best = float.MaxValue;
             foreach (BoxCollider box in Host.Live<BoxCollider>())
             {
-                Vector3 c = box.transform.TransformPoint(box.center);
+                Vector3 c = box.transform.position;
                 Vector3 s = Vector3.Scale(box.size, box.transform.lossyScale);
                 float near = float.MinValue;
                 float far = float.MaxValue;
@@ -102,10 +95,9 @@ namespace UnityEngine
                 {
                     best = Mathf.Max(near, 0);
                     hitInfo.point = ray.origin + ray.direction * best;
-                    hitInfo.collider = box;
                 }
             }
-            return hitInfo.collider != null;
+            return best < float.MaxValue;
         }
     }
 

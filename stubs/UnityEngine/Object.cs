@@ -109,7 +109,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public bool activeSelf { get { return active; } }
 
         public bool activeInHierarchy
         {

@@ -22,9 +22,8 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
 
-        internal Vector2 WorldCenter() => transform.TransformPoint(offset);
+        internal Vector2 WorldCenter() => transform.position;
 
         internal virtual Shape2D WorldShape() => Shape2D.Box(WorldCenter(), Vector2.zero);
     }
@@ -75,10 +74,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         internal Collider2D hitCollider;
-        internal Vector2 hitPoint;
-
-        public Collider2D collider { get { return hitCollider; } }
-        public Vector2 point { get { return hitPoint; } }
 
         public static implicit operator bool(RaycastHit2D hit) => hit.hitCollider != null;
     }
@@ -288,7 +283,8 @@ namespace UnityEngine
                     continue;
                 }
                 Shape2D shape = c.WorldShape();
-                if (Shape2D.Separation(ref circle, ref shape, out _) <= 0f)
+                // Touching counts, within float rounding: a dot resting on ground is within its radius of it.
+                if (Shape2D.Separation(ref circle, ref shape, out _) <= 1e-4f)
                 {
                     found.Add(c);
                 }
@@ -318,7 +314,6 @@ namespace UnityEngine
                 {
                     best = t;
                     hit.hitCollider = c;
-                    hit.hitPoint = start + d * t;
                 }
             }
             return hit;
