@@ -50,6 +50,7 @@ public class DrawingTests : GameTest
     public void LeavingAModeFixesLinesOnGroundAndLetsOthersFallWeighted()
     {
         LoadLevel();
+        Level.Play(0.3f);
         Level.Press("Draw");
         Level.Drag(new Vector3(-2, -1.95f, 0), new Vector3(-1.2f, -1.95f, 0));
         Level.Drag(new Vector3(1.5f, 0, 0), new Vector3(2.5f, 0, 0));
@@ -60,8 +61,38 @@ public class DrawingTests : GameTest
         Assert.Null(lines[0].GetComponent<Rigidbody2D>());
         Assert.Equal(lines[1].transform.GetComponentsInChildren<Dot>().Length * 0.05f, lines[1].GetComponent<Rigidbody2D>().mass, 4);
         Vector3 fixedAt = lines[0].transform.position;
+        lines[1].GetComponent<Rigidbody2D>().velocity = new Vector2(0, -12);
         Level.Play(1);
         Assert.Equal(fixedAt, lines[0].transform.position);
         Assert.True(lines[1].transform.position.y < -1);
+        Assert.True(lines[1].GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
+    public void EachTouchStrokeDrawsItsOwnLineAndATouchErasesOnlyCloseLines()
+    {
+        LoadLevel();
+        Level.Press("Draw");
+        Stroke(new Vector3(-2, 0, 0), new Vector3(-1, 0, 0), TouchPhase.Moved);
+        Stroke(new Vector3(1, 0, 0), new Vector3(2, 0, 0), TouchPhase.Moved);
+        Assert.Equal(2, Object.FindObjectsOfType<LineScript>().Length);
+        Level.Press("Draw");
+        Level.Press("Erase");
+        Stroke(new Vector3(-1.5f, 0.4f, 0), new Vector3(-1.5f, 0.4f, 0), TouchPhase.Began);
+        Assert.Equal(2, Object.FindObjectsOfType<LineScript>().Length);
+        Stroke(new Vector3(-1.5f, 0.2f, 0), new Vector3(-1.5f, 0.2f, 0), TouchPhase.Began);
+        Assert.Single(Object.FindObjectsOfType<LineScript>());
+    }
+
+    static void Stroke(Vector3 from, Vector3 to, TouchPhase phase)
+    {
+        for (float t = 0; t <= 1; t += 0.1f)
+        {
+            Host.SetTouch(Camera.main.WorldToScreenPoint(from + (to - from) * t), phase);
+            Host.Frame(0.02f);
+        }
+        Host.SetTouch(Camera.main.WorldToScreenPoint(to), TouchPhase.Ended);
+        Host.Frame(0.02f);
+        Host.ClearTouch();
     }
 }

@@ -136,6 +136,8 @@ public class MenuTests : GameTest
         Level.Drag(new Vector3(-1, 0, 0), new Vector3(1, 0, 0));
         Level.Press("Draw");
         Assert.Equal("Tutorial03(Clone)", Shown(tutorial));
+        LineForTutorial line = GameObject.FindObjectsOfType<LineForTutorial>()[0];
+        Assert.Equal(line.transform.GetComponentsInChildren<Dot>().Length * 0.05f, line.GetComponent<Rigidbody2D>().mass, 4);
         Level.Press("Erase");
         Assert.Equal("Tutorial04(Clone)", Shown(tutorial));
         Level.Press("Erase");
