@@ -32,7 +32,7 @@ public static class Program
         right.OnPointerUp(null);
 
         string save = Path.Combine(Application.persistentDataPath, "playerInfo.dat");
-        Console.WriteLine("Holding Right, the player reached the flag at " + player.transform.position + " (lowest y " + lowest.ToString("F2") + ": it never fell into the gap).");
+        Console.WriteLine("Holding Right, the player reached the flag at " + player.transform.position + " (lowest y " + lowest.ToString("F2") + (lowest > Level.GroundTop ? ": it crossed the gap on the line)." : ": it fell into the gap)."));
         Console.WriteLine("Picked up the ink drop: " + (GameObject.Find("InkDrop") == null) + "; ink now " + drawing.ink.ToString("F3"));
         Console.WriteLine("Level 1 done: " + GameManager.control.level[1] + "; win screen shown: " + (GameObject.FindGameObjectWithTag("WinUI") != null));
         Console.WriteLine("Progress saved in " + save + ": " + File.ReadAllText(save).Substring(0, 40) + "...");
