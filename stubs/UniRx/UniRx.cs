@@ -110,7 +110,7 @@ namespace UniRx
     {
         readonly System.Reactive.Disposables.CompositeDisposable items = new System.Reactive.Disposables.CompositeDisposable();
 
-        public void Add(IDisposable item)
+        internal void Add(IDisposable item)
         {
             items.Add(item);
         }

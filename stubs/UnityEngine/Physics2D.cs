@@ -23,9 +23,7 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
 
-        internal Vector2 WorldCenter() => transform.position;
-
-        internal virtual Shape2D WorldShape() => Shape2D.Box(WorldCenter(), Vector2.zero);
+        internal virtual Shape2D WorldShape() => Shape2D.Box(transform.position, Vector2.zero);
     }
 
     public class BoxCollider2D : Collider2D
@@ -35,7 +33,7 @@ namespace UnityEngine
         internal override Shape2D WorldShape()
         {
             Vector3 s = transform.lossyScale;
-            return Shape2D.Box(WorldCenter(), new Vector2(Mathf.Abs(s.x * size.x) * 0.5f, Mathf.Abs(s.y * size.y) * 0.5f));
+            return Shape2D.Box(transform.position, new Vector2(Mathf.Abs(s.x * size.x) * 0.5f, Mathf.Abs(s.y * size.y) * 0.5f));
         }
     }
 
@@ -46,7 +44,7 @@ namespace UnityEngine
         internal override Shape2D WorldShape()
         {
             Vector3 s = transform.lossyScale;
-            return Shape2D.Circle(WorldCenter(), Mathf.Abs(radius) * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)));
+            return Shape2D.Circle(transform.position, Mathf.Abs(radius) * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)));
         }
     }
 
