@@ -171,6 +171,25 @@ public class WorldTests : GameTest
         Assert.InRange(line.GetComponent<Rigidbody2D>().velocity.y, 1.5f, 3);
     }
 
+    /// <summary>LeftShift ends the mode inside a frame, so the anchored line has lost its body before the drop's trigger could see it.</summary>
+    [Fact]
+    public void LineDrawnAtRestThroughAGreenDropTurnsGreenWhenDrawModeEnds()
+    {
+        LoadLevel();
+        Spawn("GreenInk", new Vector3(4, -1.8f, 0), 0.2f).AddComponent<GreenInkDrop>();
+        Host.SetKeys(KeyCode.LeftShift);
+        Level.Play(0.02f);
+        Host.SetKeys();
+        Level.Drag(new Vector3(3.4f, -1.9f, 0), new Vector3(4.6f, -1.9f, 0));
+        Host.SetKeys(KeyCode.LeftShift);
+        Level.Play(0.02f);
+        Host.SetKeys();
+        Level.Play(0.1f);
+        GameObject line = GameObject.FindGameObjectWithTag("Dot").transform.root.gameObject;
+        Assert.Null(line.GetComponent<Rigidbody2D>());
+        Assert.All(line.transform.GetComponentsInChildren<SpriteRenderer>(), d => Assert.Equal(new Color32(3, 113, 10, 255), d.color));
+    }
+
     [Fact]
     public void RedInkTurnsALineRedAndItHurtsThePlayer()
     {

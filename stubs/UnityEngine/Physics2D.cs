@@ -290,10 +290,20 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        /// <summary>
+        /// Of the colliders in the circle, the one with the lowest z.
+        /// </summary>
         public static Collider2D OverlapCircle(Vector2 point, float radius)
         {
-            Collider2D[] found = OverlapCircleAll(point, radius);
-            return found.Length > 0 ? found[0] : null;
+            Collider2D best = null;
+            foreach (Collider2D c in OverlapCircleAll(point, radius))
+            {
+                if (best == null || c.transform.position.z < best.transform.position.z)
+                {
+                    best = c;
+                }
+            }
+            return best;
         }
 
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
