@@ -160,7 +160,8 @@ public class DrawingScript : MonoBehaviour {
                     Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                     RaycastHit hit;
 
-                    if (Physics.Raycast(ray, out hit))
+                    // A stroke with no line to add to, as when its press missed, draws nothing.
+                    if (cont != null && Physics.Raycast(ray, out hit))
                     {
                         // Dots are filled in 0.15-unit steps until the pointer is closer than
                         // about 0.22 units, so fast strokes leave no gaps.
@@ -295,7 +296,7 @@ public class DrawingScript : MonoBehaviour {
         }
 
         // The count drops when erase mode starts, so the last eraser still works for that session
-        // at zero; below zero erasing is blocked.
+        // at zero.
         if (erasermode && !UIBut && erasers >= 0)
         {
             if (Input.touchCount == 1)
@@ -362,7 +363,8 @@ public class DrawingScript : MonoBehaviour {
                 }
             }
 
-            if (Input.GetMouseButton(0))
+            // The release frame is taken too, so that the eraser is hidden.
+            if (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0))
             {
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
@@ -469,7 +471,8 @@ public class DrawingScript : MonoBehaviour {
     {
         if (!erasermode)
         {
-            if (Time.timeScale != 0)
+            // Only with an eraser left.
+            if (Time.timeScale != 0 && erasers > 0)
             {
                 erasermode = true;
                 // One eraser is used up on entering the mode, however many lines are then erased.

@@ -29,8 +29,8 @@ public class Eraser : MonoBehaviour
 
         if (Mathf.Abs(GetComponent<Rigidbody2D>().velocity.x) > 2)
         {
-            // Setting the velocity also sets vertical speed to zero each step once capped.
-            GetComponent<Rigidbody2D>().velocity = new Vector2(2 * facing, 0);
+            // Vertical speed is kept, so the eraser still falls.
+            GetComponent<Rigidbody2D>().velocity = new Vector2(2 * facing, GetComponent<Rigidbody2D>().velocity.y);
         }
     }
 

@@ -24,14 +24,14 @@ public class HedgeHog : MonoBehaviour {
 			timer = 0;
 		}
 		
-		// Pushes until 3 units/s. The clamp below also zeroes vertical velocity.
+		// Pushes until 3 units/s. The clamp below keeps vertical velocity, so the hedgehog still falls.
 		if (Mathf.Abs(GetComponent<Rigidbody2D>().velocity.x) <= 3f)
 		{
 			GetComponent<Rigidbody2D>().AddForce(new Vector2(facing * 100, 0f));
 		}
 
 		if (Mathf.Abs (GetComponent<Rigidbody2D>().velocity.x) > 3f)
-			GetComponent<Rigidbody2D>().velocity = new Vector2 (3f * facing, 0f);
+			GetComponent<Rigidbody2D>().velocity = new Vector2 (3f * facing, GetComponent<Rigidbody2D>().velocity.y);
 	}
 	
 	private void Flip()

@@ -111,11 +111,15 @@ public class PlayerControl : MonoBehaviour {
 		anim.SetFloat("Speed", Mathf.Abs (h));
 
 		// With no input on the ground, horizontal drift is stopped every step and idle time adds
-		// up.
+		// up; any other step starts it again.
 		if (h == 0 && grounded)
 		{
 			idleTimer += Time.deltaTime;
 			GetComponent<Rigidbody2D>().velocity = new Vector2(0f, GetComponent<Rigidbody2D>().velocity.y);
+		}
+		else
+		{
+			idleTimer = 0;
 		}
 		if (idleTimer >= 5f)
 		{

@@ -95,7 +95,8 @@ public class PlayerHealth : MonoBehaviour {
 	/// <param name="collision">Object that has touched the player.</param>
 	private void OnCollisionEnter2D(Collision2D collision)
 	{
-		if (collision.relativeVelocity.magnitude > 15f)
+		// Only a living player is hurt, as by the other hazards.
+		if (collision.relativeVelocity.magnitude > 15f && health > 0f)
 		{
 			// Damage is twice the impact speed, e.g. 20 units/s deals 40.
 			TakeDamage (collision.relativeVelocity.magnitude * 2f);

@@ -26,9 +26,9 @@ public class RedLine : MonoBehaviour {
 		foreach (Transform dot in dots)
 		{
 
-			// Only dots with a CircleCollider2D are converted. The root and other children are
-			// skipped.
-			if (dot.GetComponent<CircleCollider2D>() != null)
+			// Only dots with a CircleCollider2D and no Damage yet are converted. The root, other
+			// children and dots converted by an earlier Calculate are skipped.
+			if (dot.GetComponent<CircleCollider2D>() != null && dot.GetComponent<Damage>() == null)
 			{
 				// The added trigger sits alongside the dot's existing collider, so the line stays
 				// solid.

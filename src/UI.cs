@@ -157,15 +157,15 @@ public class UI : MonoBehaviour
 	{
 		GameManager.control.ShowAd();
 		Screen.fullScreen = true;
-		// Until level[1] is set, Play sends the player to the touch tutorial, except from
-		// TutorialKeyBoard.
-		if (!GameManager.control.level[1] && (SceneManager.GetActiveScene() != SceneManager.GetSceneByName("TutorialKeyBoard")))
+		// Until level[1] is set, Play sends the player to the touch tutorial. The two tutorial
+		// scenes always go on to the next level, below.
+		if (!GameManager.control.level[1] && (SceneManager.GetActiveScene() != SceneManager.GetSceneByName("TutorialKeyBoard")) && (SceneManager.GetActiveScene() != SceneManager.GetSceneByName("TutorialTouch")))
 		{
 			HowTo();
 			Time.timeScale = 1;
 
 		}
-		else
+		else if ((SceneManager.GetActiveScene() != SceneManager.GetSceneByName("TutorialKeyBoard")) && (SceneManager.GetActiveScene() != SceneManager.GetSceneByName("TutorialTouch")))
 		{
 			Time.timeScale = 1;
 			if (GameManager.control.lastlevel != 14)
@@ -189,6 +189,7 @@ public class UI : MonoBehaviour
 
 		if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("TutorialKeyBoard"))
 		{
+			Time.timeScale = 1;
 			if (GameManager.control.lastlevel != 14)
 			{
 
@@ -207,6 +208,7 @@ public class UI : MonoBehaviour
 
 		if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("TutorialTouch"))
 		{
+			Time.timeScale = 1;
 			if (GameManager.control.lastlevel != 14)
 			{
 

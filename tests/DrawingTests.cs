@@ -9,6 +9,17 @@ public class DrawingTests : GameTest
     public void DrawButtonDragLaysDotsUnderOneLineAndSpendsInk()
     {
         GameObject player = LoadLevel();
+        Host.SetMouse(Camera.main.WorldToScreenPoint(Vector3.zero), true);
+        Host.Frame(0.02f);
+        Host.SetKeys(KeyCode.LeftShift);
+        Level.Play(0.04f);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Dot"));
+        Host.SetMouse(Camera.main.WorldToScreenPoint(Vector3.zero), false);
+        Host.SetKeys();
+        Host.Frame(0.02f);
+        Host.SetKeys(KeyCode.LeftShift);
+        Host.Frame(0.02f);
+        Host.SetKeys();
         Level.Press("Draw");
         Assert.Equal(0, Time.timeScale);
         Assert.Null(GameObject.Find("Left"));
@@ -34,10 +45,14 @@ public class DrawingTests : GameTest
         player.GetComponent<DrawingScript>().erasers = 1;
         Level.Press("Erase");
         Assert.Equal("0x", GameObject.Find("ErasersCount").GetComponent<Text>().text);
-        Level.Drag(new Vector3(-1.5f, -1.6f, 0), new Vector3(-1.5f, -1.6f, 0));
+        Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(-1.5f, -1.6f, 0));
+        Host.SetMouse(at, true);
+        Host.Frame(0.02f);
         Assert.All(GameObject.FindGameObjectsWithTag("Dot"), d => Assert.True(d.transform.position.x > 1));
         Assert.NotEmpty(Object.FindObjectsOfType<Sparks>());
         Assert.NotNull(GameObject.Find("Eraser(Clone)"));
+        Host.SetMouse(at, false);
+        Host.Frame(0.02f);
         Level.Press("Erase");
         Assert.Equal(1, Time.timeScale);
         Assert.Null(GameObject.Find("Eraser(Clone)"));

@@ -11,6 +11,7 @@ using Xunit;
 public class MenuTests : GameTest
 {
     int shows;
+    readonly List<string> loaded = new List<string>();
 
     [Fact]
     public void GameManagerOutlivesSceneLoadsAndReadsBackItsSave()
@@ -91,6 +92,7 @@ public class MenuTests : GameTest
         Menus();
         Click("StartScene", ui => ui.Play(), "TutorialTouch", 0);
         Click("TutorialKeyBoard", ui => ui.Play(), "1", 0);
+        Click("TutorialTouch", ui => ui.Play(), "1", 1);
         GameManager.control.level[1] = true;
         GameManager.control.lastlevel = 3;
         Click("StartScene", ui => ui.Play(), "4", 1);
@@ -226,18 +228,20 @@ public class MenuTests : GameTest
     }
 
     /// <summary>
-    /// Named scenes in build order and a started GameManager whose interstitial's shows are counted.
+    /// Named scenes in build order, each load of them listed, and a started GameManager whose interstitial's
+    /// shows are counted.
     /// </summary>
     void Menus()
     {
-        Host.AddScene("StartScene", () => { });
+        Host.AddScene("StartScene", () => loaded.Add("StartScene"));
         for (int i = 1; i <= 14; i++)
         {
-            Host.AddScene(i.ToString(), () => { });
+            string name = i.ToString();
+            Host.AddScene(name, () => loaded.Add(name));
         }
         foreach (string name in new[] { "Levels", "TutorialTouch", "TutorialKeyBoard" })
         {
-            Host.AddScene(name, () => { });
+            Host.AddScene(name, () => loaded.Add(name));
         }
         new GameObject("GameManager").AddComponent<GameManager>();
         Host.Frame(0.02f);
@@ -246,12 +250,13 @@ public class MenuTests : GameTest
     }
 
     /// <summary>
-    /// A menu handler called in a scene at timeScale 0: time runs again, and the scene changes after 0.5 s.
+    /// A menu handler called in a scene at timeScale 0: time runs again, and the scene changes once after 0.5 s.
     /// </summary>
     void Click(string from, Action<UI> click, string to, int adsShown)
     {
         SceneManager.LoadScene(from);
         Host.Frame(0.02f);
+        loaded.Clear();
         UI ui = new GameObject("UI").AddComponent<UI>();
         Time.timeScale = 0;
         click(ui);
@@ -260,6 +265,7 @@ public class MenuTests : GameTest
         Assert.True(ui != null);
         Level.Play(0.02f);
         Assert.True(ui == null);
+        Assert.Equal(new[] { to }, loaded);
         Assert.Equal(to, SceneManager.GetActiveScene().name);
         Assert.Equal(adsShown, shows);
     }

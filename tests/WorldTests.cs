@@ -200,6 +200,9 @@ public class WorldTests : GameTest
         Level.Play(1);
         Assert.All(line.transform.GetComponentsInChildren<SpriteRenderer>(), d => Assert.Equal(new Color32(137, 17, 5, 255), d.color));
         Assert.Equal(90, player.GetComponent<PlayerHealth>().health);
+        Level.Press("Draw");
+        Level.Press("Draw");
+        Assert.Equal(line.transform.GetComponentsInChildren<Dot>().Length, line.transform.GetComponentsInChildren<Damage>().Length);
     }
 
     [Fact]
