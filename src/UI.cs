@@ -157,15 +157,16 @@ public class UI : MonoBehaviour
 	{
 		GameManager.control.ShowAd();
 		Screen.fullScreen = true;
+		bool inTutorial = SceneManager.GetActiveScene() == SceneManager.GetSceneByName("TutorialKeyBoard") || SceneManager.GetActiveScene() == SceneManager.GetSceneByName("TutorialTouch");
 		// Until level[1] is set, Play sends the player to the touch tutorial. The two tutorial
 		// scenes always go on to the next level, below.
-		if (!GameManager.control.level[1] && (SceneManager.GetActiveScene() != SceneManager.GetSceneByName("TutorialKeyBoard")) && (SceneManager.GetActiveScene() != SceneManager.GetSceneByName("TutorialTouch")))
+		if (!GameManager.control.level[1] && !inTutorial)
 		{
 			HowTo();
 			Time.timeScale = 1;
 
 		}
-		else if ((SceneManager.GetActiveScene() != SceneManager.GetSceneByName("TutorialKeyBoard")) && (SceneManager.GetActiveScene() != SceneManager.GetSceneByName("TutorialTouch")))
+		else if (!inTutorial)
 		{
 			Time.timeScale = 1;
 			if (GameManager.control.lastlevel != 14)
