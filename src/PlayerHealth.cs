@@ -40,8 +40,8 @@ public class PlayerHealth : MonoBehaviour {
 	private void Update()
 	{
 		//cap health at 100
-		if (health >= 100f )
-			health = 100f;
+		if (health >= maxhealth)
+			health = maxhealth;
 		
 		//display player's health in GUI
 		healthBar.fillAmount = health/maxhealth;
